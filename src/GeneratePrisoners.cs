@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits in each level, where EndPoint looks it up; nothing calls a member of it.
+/// </summary>
+public class GeneratePrisoners : MonoBehaviour {
+}

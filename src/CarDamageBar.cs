@@ -27,7 +27,7 @@ public class CarDamageBar : MonoBehaviour {
             CanDamage = false;
             StartCoroutine(DamageBool());
         }
-        if (DamageSlider.value <= 0)
+        if (DamageSlider.value <= 0 && Car.constraints != RigidbodyConstraints.FreezeAll)
         {
             // The car is frozen before the level-failed routine starts.
             Car.constraints = RigidbodyConstraints.FreezeAll;

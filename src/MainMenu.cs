@@ -38,7 +38,7 @@ public class MainMenu : MonoBehaviour
 		LevelButtons = new GameObject[16];
 		Time.timeScale = 1f;
 
-		PlayerPrefs.SetInt ("Sound", 1);
+		PlayerPrefs.SetInt ("Sound", PlayerPrefs.GetInt ("Sound", 1));
 		btnTap = GameObject.Find("BtnTap").GetComponent<AudioSource>();
 		if (PlayerPrefs.GetInt ("Sound", 1) == 1) {
 		}

@@ -138,7 +138,9 @@ public class GameTests
     {
         Load(1);
         Program.Tap("Sound");
+        Load(1);
         Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
+        Assert.Equal("off", Get<RawImage>("Sound").texture.name);
         Program.Tap("Music");
         Assert.Equal(0, PlayerPrefs.GetInt("Music"));
         Assert.False(Get<AudioSource>("BGsound").isPlaying);

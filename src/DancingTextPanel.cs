@@ -81,7 +81,7 @@ public class DancingTextPanel : MonoBehaviour {
         for (int i = 0; i < text.Length; i++)
         {
             gradualText += text[i];
-            obj.text = gradualText + string.Empty;
+            obj.text = gradualText;
             // One character per step, so a 20-character line takes about 2 s at speed 0.1.
             yield return new WaitForSeconds(speed);
             // Enabled only after the last character's delay, so Next cannot skip a line

@@ -9,7 +9,7 @@ public class EndCutScene : MonoBehaviour {
     void Start()
     {
         GameUI.SetActive(false);
-        transform.position = PlaceOfGenerate.transform.position;
+        transform.position = PlaceOfGenerate.position;
         // Requires a Player-tagged object with a parent; the whole parent is hidden during the
         // scene.
         GameObject.FindGameObjectWithTag("Player").transform.parent.gameObject.SetActive(false);

@@ -8,7 +8,7 @@ public class EndPoint : MonoBehaviour {
 	void Start () {
 		Player = GameObject.FindGameObjectWithTag ("Player");
 
-		GPrisoner = FindObjectOfType<GeneratePrisoners>().GetComponent<GeneratePrisoners>();
+		GPrisoner = FindObjectOfType<GeneratePrisoners>();
 
 	}
 

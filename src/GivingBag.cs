@@ -23,7 +23,7 @@ public class GivingBag : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
         // Deactivating the parent stops this coroutine, yet the lines below still run before the
         // next yield.
-        transform.gameObject.transform.parent.gameObject.SetActive(false);
+        transform.parent.gameObject.SetActive(false);
         ObjectivePanel.SetActive(true);
         // Pauses scaled time, including WaitForSeconds timers.
         Time.timeScale = 0;

@@ -40,8 +40,6 @@ public class MainMenu : MonoBehaviour
 
 		PlayerPrefs.SetInt ("Sound", PlayerPrefs.GetInt ("Sound", 1));
 		btnTap = GameObject.Find("BtnTap").GetComponent<AudioSource>();
-		if (PlayerPrefs.GetInt ("Sound", 1) == 1) {
-		}
 		MelrovikAds.destroyBanners();
 		if (GameObject.Find ("BGsound")) {
 			GameObject.Find ("BGsound").transform.position = GameObject.Find ("Main Camera").transform.position;
@@ -368,10 +366,10 @@ public class MainMenu : MonoBehaviour
 			LevelButtons [a] = LevelBtnParent.transform.GetChild (a).gameObject;
 			if (a + 1 <= UnlockedLevel) {
 				LevelBtnParent.transform.GetChild (a).gameObject.GetComponent<Button> ().interactable = true;
-				LevelBtnParent.transform.GetChild (a).transform.FindChild ("unlock").gameObject.SetActive (false);
+				LevelBtnParent.transform.GetChild (a).FindChild ("unlock").gameObject.SetActive (false);
 			} else {
 				LevelBtnParent.transform.GetChild (a).gameObject.GetComponent<Button> ().interactable = false;
-				LevelBtnParent.transform.GetChild (a).transform.FindChild ("unlock").gameObject.SetActive (true);
+				LevelBtnParent.transform.GetChild (a).FindChild ("unlock").gameObject.SetActive (true);
 			}
 		}
 	}

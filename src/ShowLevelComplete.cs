@@ -9,7 +9,7 @@ public class ShowLevelComplete : MonoBehaviour
         {
             // Freezing position and rotation on the grandparent's Rigidbody holds the vehicle
             // still.
-            col.transform.parent.transform.parent.GetComponent< Rigidbody >().constraints = RigidbodyConstraints.FreezeRotation  | RigidbodyConstraints.FreezePosition ;
+            col.transform.parent.parent.GetComponent< Rigidbody >().constraints = RigidbodyConstraints.FreezeRotation  | RigidbodyConstraints.FreezePosition ;
             StartCoroutine(mgr.LevelComplete(4f));
         }
     }

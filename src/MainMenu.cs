@@ -283,10 +283,10 @@ public class MainMenu : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// sender is a build scene index passed to LoadLevelAsync. Banners are removed and rotating
+	/// sceneIndex is a build scene index passed to LoadLevelAsync. Banners are removed and rotating
 	/// hints start while the scene loads.
 	/// </summary>
-	public void LevelSelected (int sender)
+	public void LevelSelected (int sceneIndex)
 	{
 
 		if (PlayerPrefs.GetInt ("Sound") == 1) {
@@ -296,7 +296,7 @@ public class MainMenu : MonoBehaviour
 		CrosspromoImage.SetActive(false);
 		PrivacyBtn.SetActive(false);
 		MelrovikAds.getInterestitial("Loading");
-		lvlNum = sender;
+		lvlNum = sceneIndex;
 
 		StartCoroutine (LoadNextLevelAnim ());
 		Loading.SetActive(true);
@@ -355,13 +355,13 @@ public class MainMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Param is the mode key, and its pref holds the highest unlocked level, default 1. Only the
+	/// The pref named by mode holds the highest unlocked level, default 1. Only the
 	/// first nine children are checked. For example, a value of 3 enables buttons 1–3 and shows
 	/// "unlock" on buttons 4–9.
 	/// </summary>
-	void CheckUnlockedLevels (string Param)
+	void CheckUnlockedLevels (string mode)
 	{
-		UnlockedLevel = PlayerPrefs.GetInt (Param, 1);
+		UnlockedLevel = PlayerPrefs.GetInt (mode, 1);
 		for (int a = 0; a < 9; a++) {
 			LevelButtons [a] = LevelBtnParent.transform.GetChild (a).gameObject;
 			if (a + 1 <= UnlockedLevel) {

@@ -11,8 +11,8 @@ using Xunit;
 // The engine stand-in keeps its scene in static state.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job through the scenes as the example builds them: taps through its buttons, frames with
-// Engine.Tick, physics with SendMessage.
+// The game played through the scenes as the example builds them: taps through its buttons,
+// frames with Engine.Tick, physics with SendMessage.
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
